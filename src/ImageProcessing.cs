@@ -3,6 +3,7 @@ using OpenCvSharp.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using Point = System.Drawing.Point;
 using System.Runtime.InteropServices;
 
 namespace selvoVel
@@ -586,7 +587,7 @@ namespace selvoVel
             double dImageClarity = 0.0;
             // The image is read from disk as grayscale. Sobel keeps the 8-bit type, so responses
             // are clipped to 0..255.
-            using (Mat matImage = new Mat(imgPath, ImreadModes.GrayScale))
+            using (Mat matImage = new Mat(imgPath, ImreadModes.Grayscale))
             {
                 Mat output = new Mat();
                 Cv2.Sobel(matImage, output, matImage.Type(), 1, 1, 3, 1, 0, BorderTypes.Reflect101);
@@ -604,7 +605,7 @@ namespace selvoVel
         public static double getClarityEvaluation2(string imgPath)
         {
             double dImageClarity = 0.0;
-            using (Mat matImage = new Mat(imgPath, ImreadModes.GrayScale))
+            using (Mat matImage = new Mat(imgPath, ImreadModes.Grayscale))
             {
                 Mat output = new Mat();
                 //Laplace算子对噪点较为敏感
@@ -619,7 +620,7 @@ namespace selvoVel
         public static double getClarityEvaluation3(string imgPath)
         {
             double dImageClarity = 0.0;
-            using (Mat matImage = new Mat(imgPath, ImreadModes.GrayScale))
+            using (Mat matImage = new Mat(imgPath, ImreadModes.Grayscale))
             {
                 Mat output = new Mat();
                 Mat stddev = new Mat();
