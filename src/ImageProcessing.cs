@@ -41,11 +41,9 @@ namespace selvoVel
                 int ResultArrayCols = resultImage.Cols;
                 int num = 0;
                 double dvalue = 0;
-                // Both loops start at 1, so row 0 and column 0 of the score map are never
-                // considered as hits.
-                for (int j = 1; j < ResultArrayRows; j++)
+                for (int j = 0; j < ResultArrayRows; j++)
                 {
-                    for (int i = 1; i < ResultArrayCols; i++)
+                    for (int i = 0; i < ResultArrayCols; i++)
                     {
                         dvalue = Math.Round(resultImage.At<float>(j, i), 3);
                         // The comparison is strictly greater, so a score exactly equal to the
@@ -131,11 +129,9 @@ namespace selvoVel
                 int ResultArrayCols = resultImage.Cols;
                 int num = 0;
                 double dvalue = 0;
-                // Both loops start at 1, so row 0 and column 0 of the score map are never
-                // considered as hits.
-                for (int j = 1; j < ResultArrayRows; j++)
+                for (int j = 0; j < ResultArrayRows; j++)
                 {
-                    for (int i = 1; i < ResultArrayCols; i++)
+                    for (int i = 0; i < ResultArrayCols; i++)
                     {
                         dvalue = Math.Round(resultImage.At<float>(j, i), 3);
                         if (dvalue > matchThreshold)
@@ -262,9 +258,9 @@ namespace selvoVel
                 int ResultArrayCols = Result.Cols;
                 int num = 0;
                 double dvalue = 0;
-                for (int j = 1; j < ResultArrayRows; j++)
+                for (int j = 0; j < ResultArrayRows; j++)
                 {
-                    for (int i = 1; i < ResultArrayCols; i++)
+                    for (int i = 0; i < ResultArrayCols; i++)
                     {
                         dvalue = Math.Round(Result.At<float>(j, i), 3);
                         if (dvalue > matchThreshold)
@@ -340,9 +336,9 @@ namespace selvoVel
                 int ResultArrayCols = Result.Cols;
                 int num = 0;
                 double dvalue = 0;
-                for (int j = 1; j < ResultArrayRows; j++)
+                for (int j = 0; j < ResultArrayRows; j++)
                 {
-                    for (int i = 1; i < ResultArrayCols; i++)
+                    for (int i = 0; i < ResultArrayCols; i++)
                     {
                         dvalue = Math.Round(Result.At<float>(j, i), 3);
                         if (dvalue > matchThreshold)

@@ -55,11 +55,7 @@ namespace selvoVel
             double s = 0;
             for (int i = 0; i < length; i++)
             {
-                // When y is 0 the term adds 1 instead of the x^i·0 product, which is 0, so zero y
-                // values change the right-hand side.
-                if ((arr1[i] != 0 || n1 != 0) && (arr2[i] != 0 || n2 != 0))
-                    s = s + Math.Pow(arr1[i], n1) * Math.Pow(arr2[i], n2);
-                else s = s + 1;
+                s = s + Math.Pow(arr1[i], n1) * Math.Pow(arr2[i], n2);
             }
             return s;
         }
@@ -80,11 +76,9 @@ namespace selvoVel
                 max = 0.0; row = i;
                 for (j = i; j < n; j++)
                 {
-                    // The absolute value is compared, but the signed value is stored in max, so a
-                    // negative entry can be passed over for a later smaller positive one.
                     if (Math.Abs(Guass[j, i]) > max)
                     {
-                        max = Guass[j, i];
+                        max = Math.Abs(Guass[j, i]);
                         row = j;
                     }
                 }
@@ -151,11 +145,11 @@ namespace selvoVel
             int k, m;
             // When t lies in the first interval, nodes 0..2 are used. When t lies in the last
             // interval, nodes n-3..n-1 are used.
-            if (t <= x[1] && t > x[0])
+            if (t <= x[1] && t >= x[0])
             {
                 k = 0; m = 2;
             }
-            else if (t < x[n - 1] && t >= x[n - 2])
+            else if (t <= x[n - 1] && t >= x[n - 2])
             {
                 k = n - 3; m = n - 1;
             }
