@@ -14,7 +14,7 @@ namespace selvoVel.Tests
             using Bitmap sharp = Images.Checkerboard();
             using Bitmap blurred = Images.Blurred(sharp);
             int w = sharp.Width, h = sharp.Height;
-            byte[] sharpBytes = Images.Bytes(sharp), blurredBytes = Images.Bytes(blurred);
+            byte[] sharpBytes = ImageConvertor.ImageToByteArray(sharp), blurredBytes = ImageConvertor.ImageToByteArray(blurred);
 
             Assert.True(ImageProcessing.GetImageClarity(sharpBytes, w, h) > ImageProcessing.GetImageClarity(blurredBytes, w, h));
             Assert.True(ImageProcessing.GetImageClarity(sharp, w, h) > ImageProcessing.GetImageClarity(blurred, w, h));

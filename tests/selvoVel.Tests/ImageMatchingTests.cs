@@ -29,7 +29,7 @@ namespace selvoVel.Tests
 
             foreach (Dictionary<Point, double> hits in new[] {
                 ImageProcessing.ImageMatching(template, scene, 0.5),
-                ImageProcessing.ImageMatching(template, Images.Bytes(scene), 0.5) })
+                ImageProcessing.ImageMatching(template, ImageConvertor.ImageToByteArray(scene), 0.5) })
             {
                 Assert.Equal(new[] { First, Second }, hits.Keys);
                 Assert.Equal(1, hits[First], 3);
@@ -43,7 +43,7 @@ namespace selvoVel.Tests
             using Bitmap template = Images.Template();
             using Bitmap scene = TwoMarks();
 
-            Point best = ImageProcessing.ImageMatchingRoi(template, Images.Bytes(scene), 0.9, out double score, RoiTopLeft);
+            Point best = ImageProcessing.ImageMatchingRoi(template, ImageConvertor.ImageToByteArray(scene), 0.9, out double score, RoiTopLeft);
 
             Assert.Equal(Offset(First), best);
             Assert.Equal(1, score, 3);
@@ -57,7 +57,7 @@ namespace selvoVel.Tests
             using (Graphics g = Graphics.FromImage(scene))
                 g.FillEllipse(Brushes.Black, 50, 40, 30, 20);
 
-            Point best = ImageProcessing.ImageMatchingRoi(template, Images.Bytes(scene), 0.9, out double score, RoiTopLeft);
+            Point best = ImageProcessing.ImageMatchingRoi(template, ImageConvertor.ImageToByteArray(scene), 0.9, out double score, RoiTopLeft);
 
             Assert.Equal(Point.Empty, best);
             Assert.True(score < 0.9);
@@ -69,7 +69,7 @@ namespace selvoVel.Tests
             using Bitmap template = Images.Template();
             using Bitmap scene = TwoMarks();
 
-            Dictionary<Point, double> hits = ImageProcessing.ImageMatchingRoi(template, Images.Bytes(scene), 0.5, RoiTopLeft);
+            Dictionary<Point, double> hits = ImageProcessing.ImageMatchingRoi(template, ImageConvertor.ImageToByteArray(scene), 0.5, RoiTopLeft);
 
             Assert.Equal(new[] { Offset(First), Offset(Second) }, hits.Keys);
         }
@@ -80,7 +80,7 @@ namespace selvoVel.Tests
             using Bitmap template = Images.Template();
             using Bitmap scene = TwoMarks();
 
-            Point nearest = ImageProcessing.ImageMatchingRoi(template, Images.Bytes(scene), 0.5, out double score, RoiTopLeft, Offset(new Point(110, 90)));
+            Point nearest = ImageProcessing.ImageMatchingRoi(template, ImageConvertor.ImageToByteArray(scene), 0.5, out double score, RoiTopLeft, Offset(new Point(110, 90)));
 
             Assert.Equal(Offset(Second), nearest);
             Assert.InRange(score, 0.9, 0.999);
@@ -91,7 +91,7 @@ namespace selvoVel.Tests
         {
             using Bitmap template = Images.Template();
             using Bitmap scene = Images.Scene(200, 150, Point.Empty);
-            byte[] bytes = Images.Bytes(scene);
+            byte[] bytes = ImageConvertor.ImageToByteArray(scene);
 
             Assert.Equal(new[] { Point.Empty }, ImageProcessing.ImageMatching(template, scene, 0.9).Keys);
             Assert.Equal(new[] { Point.Empty }, ImageProcessing.ImageMatching(template, bytes, 0.9).Keys);

@@ -31,8 +31,6 @@ namespace selvoVel.Tests
             return bitmap;
         }
 
-        public static byte[] Bytes(Bitmap bitmap) => ImageConvertor.ImageToByteArray(bitmap);
-
         public static Bitmap Checkerboard()
         {
             Bitmap bitmap = new Bitmap(160, 120);
