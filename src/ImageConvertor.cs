@@ -77,12 +77,10 @@ namespace selvoVel
             bool result = true;
             try
             {
-                // The stream is disposed as soon as the using block ends, while the Image returned
-                // by FromStream may still need it for later pixel access.
-                using (MemoryStream ms = new MemoryStream(iamgebytes))
-                {
-                    image = System.Drawing.Image.FromStream(ms);
-                }
+                // The stream is left open, as the Image returned by FromStream may still need it
+                // for later pixel access.
+                MemoryStream ms = new MemoryStream(iamgebytes);
+                image = System.Drawing.Image.FromStream(ms);
                 // The method either returns true or throws; it never returns false.
                 result = true;
             }
@@ -110,7 +108,8 @@ namespace selvoVel
                 {
                     // Copying into a new Bitmap before the stream is disposed gives a bitmap that
                     // does not depend on the stream.
-                    bitmap = new System.Drawing.Bitmap(System.Drawing.Image.FromStream(ms));                
+                    using (System.Drawing.Image source = System.Drawing.Image.FromStream(ms))
+                        bitmap = new System.Drawing.Bitmap(source);
                     result = true;
                 }
               }
