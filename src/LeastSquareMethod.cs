@@ -143,13 +143,13 @@ namespace selvoVel
             }
             //通过二分查找找出距离插值点t最近的m个节点（这里m=3），使用最近的节点做插值精度高
             int k, m;
-            // When t lies in the first interval, nodes 0..2 are used. When t lies in the last
-            // interval, nodes n-3..n-1 are used.
-            if (t <= x[1] && t >= x[0])
+            // When t lies in or before the first interval, nodes 0..2 are used. When t lies in or
+            // after the last interval, nodes n-3..n-1 are used.
+            if (t <= x[1])
             {
                 k = 0; m = 2;
             }
-            else if (t <= x[n - 1] && t >= x[n - 2])
+            else if (t >= x[n - 2])
             {
                 k = n - 3; m = n - 1;
             }
@@ -167,7 +167,7 @@ namespace selvoVel
                 }
                 Console.WriteLine("k={0},m={1}",k,m);
                 // The bracket is widened to four nodes, then trimmed at the end farther from t,
-                // leaving three. A t outside x[0]..x[n-1] can make k or m fall out of range.
+                // leaving three.
                 k--; m++;
                 if (Math.Abs(t - x[k]) < Math.Abs(t - x[m]))
                     m--;

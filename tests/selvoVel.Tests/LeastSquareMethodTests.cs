@@ -52,6 +52,8 @@ namespace selvoVel.Tests
         [InlineData(2.5)]   // inner interval, binary search
         [InlineData(1)]     // x[0], first interval
         [InlineData(5)]     // x[n-1], last interval
+        [InlineData(0)]     // before x[0]
+        [InlineData(6)]     // beyond x[n-1]
         public void LagrangeIsExactOnASquare(double t)
         {
             double[] x = { 1, 2, 3, 4, 5 };
