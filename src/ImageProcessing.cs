@@ -112,7 +112,6 @@ namespace selvoVel
         public static Dictionary<Point, double> ImageMatching(System.Drawing.Bitmap templateImage, byte[] sampleImageBytes, double matchThreshold)
         {
             Bitmap sampleImage = null;
-            // The Bitmap produced from the bytes is never disposed by this method.
             ImageConvertor.ByteArrayToImage(sampleImageBytes, out sampleImage);
             Mat originTemplate = null,originSample=null;
              Mat resultImage = new Mat();
@@ -177,6 +176,7 @@ namespace selvoVel
             {
                 originTemplate?.Dispose();
                 originSample?.Dispose();
+                sampleImage?.Dispose();
                 resultImage?.Dispose();
             }
         }
@@ -226,6 +226,7 @@ namespace selvoVel
             {
                 originTemplate?.Dispose();
                 originSample?.Dispose();
+                sampleImage?.Dispose();
                 resultImage?.Dispose();
             }
         }
@@ -305,6 +306,7 @@ namespace selvoVel
             {
                 originTemplate?.Dispose();
                 originSample?.Dispose();
+                sampleImage?.Dispose();
                 Result?.Dispose();
             }
         }
@@ -397,6 +399,7 @@ namespace selvoVel
             {
                 originTemplate?.Dispose();
                 originSample?.Dispose();
+                sampleImage?.Dispose();
                 Result?.Dispose();
             }
         }
@@ -417,7 +420,7 @@ namespace selvoVel
             matImage = BitmapConverter.ToMat(image).Clone();
             //调整图像参数，使其处理尺寸保持一致
             temImage.Create(dHeight / 4, dWidth / 4, MatType.CV_8UC3);
-            matImage.CopyTo(temImage, null);
+            Cv2.Resize(matImage, temImage, temImage.Size());
 
             Cv2.CvtColor(temImage, temImage1, ColorConversionCodes.BGR2GRAY, 0);
             // dx=1 and dy=1 give the mixed derivative. CV_16U output clamps negative responses to
@@ -450,12 +453,13 @@ namespace selvoVel
             matImage = BitmapConverter.ToMat(image).Clone();
             //调整图像参数，使其处理尺寸保持一致
             temImage.Create(dHeight / 4, dWidth / 4, MatType.CV_8UC3);
-            matImage.CopyTo(temImage, null);
+            Cv2.Resize(matImage, temImage, temImage.Size());
 
             Cv2.CvtColor(temImage, temImage1, ColorConversionCodes.BGR2GRAY, 0);
             Cv2.Sobel(temImage1, output, MatType.CV_16U, 1, 1, 3, 1, 0, BorderTypes.Reflect101);
             //图像清晰度数值越大越清晰，越小说明图像越模糊
             double dImageClarity = Cv2.Mean(output, null).Val0;
+            image.Dispose();
             GC.Collect();
             return dImageClarity;
         }
@@ -479,7 +483,7 @@ namespace selvoVel
             matImage = BitmapConverter.ToMat(image).Clone();
             //调整图像参数，使其处理尺寸保持一致
             temImage.Create(dHeight/1, dWidth/1, MatType.CV_8UC3);
-            matImage.CopyTo(temImage, null);
+            Cv2.Resize(matImage, temImage, temImage.Size());
 
             Cv2.CvtColor(temImage, temImage1, ColorConversionCodes.BGR2GRAY, 0);
             //Laplace算子对噪点较为敏感
@@ -488,6 +492,7 @@ namespace selvoVel
 
             //图像清晰度数值越大越清晰，越小说明图像越模糊
             double dImageClarity = Cv2.Mean(output, null)[0];
+            image.Dispose();
             GC.Collect();
             return dImageClarity;
         }
@@ -504,7 +509,7 @@ namespace selvoVel
             matImage = BitmapConverter.ToMat(image).Clone();
             //调整图像参数，使其处理尺寸保持一致
             temImage.Create(dHeight / 4, dWidth / 4, MatType.CV_8UC3);
-            matImage.CopyTo(temImage, null);
+            Cv2.Resize(matImage, temImage, temImage.Size());
 
             Cv2.CvtColor(temImage, temImage1, ColorConversionCodes.BGR2GRAY, 0);
             //Laplace算子对噪点较为敏感
@@ -532,7 +537,7 @@ namespace selvoVel
             matImage = BitmapConverter.ToMat(image).Clone();
             //调整图像参数，使其处理尺寸保持一致
             temImage.Create(dHeight / 4, dWidth / 4, MatType.CV_8UC3);
-            matImage.CopyTo(temImage, null);
+            Cv2.Resize(matImage, temImage, temImage.Size());
             // A debug copy of the image is written to a fixed path on every call, and the call
             // fails if that path is not writable.
             temImage.SaveImage("d://2.png");
@@ -544,6 +549,7 @@ namespace selvoVel
             // channel, element (0,0) is that value.
             double imgVar = stddev.At<double>(0, 0);
 
+            image.Dispose();
             GC.Collect();
             return imgVar;
         }
@@ -561,7 +567,7 @@ namespace selvoVel
             matImage = BitmapConverter.ToMat(image).Clone();
             //调整图像参数，使其处理尺寸保持一致
             temImage.Create(dHeight / 4, dWidth / 4, MatType.CV_8UC3);
-            matImage.CopyTo(temImage, null);
+            Cv2.Resize(matImage, temImage, temImage.Size());
             // This overload saves the unresized source image, not temImage.
             matImage.SaveImage("d://1.png");
 
@@ -589,6 +595,7 @@ namespace selvoVel
                 Cv2.Sobel(matImage, output, matImage.Type(), 1, 1, 3, 1, 0, BorderTypes.Reflect101);
                 //图像清晰度数值越大越清晰，越小说明图像越模糊
                 dImageClarity = Cv2.Mean(output, null).Val0;
+                output.Dispose();
             }
 
             return dImageClarity;
@@ -608,6 +615,7 @@ namespace selvoVel
                 Cv2.Laplacian(matImage, output, matImage.Type(), 1, 1, 0, BorderTypes.Reflect101);
                 //图像清晰度数值越大越清晰，越小说明图像越模糊
                 dImageClarity = Cv2.Mean(output, null)[0];
+                output.Dispose();
             }
 
             return dImageClarity;
@@ -623,6 +631,8 @@ namespace selvoVel
                 Cv2.MeanStdDev(matImage, output, stddev);
                 // The gray-level standard deviation is used as a contrast-based sharpness score.
                 dImageClarity = stddev.At<double>(0, 0);
+                output.Dispose();
+                stddev.Dispose();
             }
 
             return dImageClarity;

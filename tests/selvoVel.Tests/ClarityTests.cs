@@ -11,8 +11,9 @@ namespace selvoVel.Tests
         [Fact]
         public void SharpImageInMemoryScoresHigherThanItsBlurredCopy()
         {
-            using Bitmap sharp = Images.Checkerboard();
-            using Bitmap blurred = Images.Blurred(sharp);
+            // Most of these scores work on a quarter of the given size, where 16 px squares are 4 px.
+            using Bitmap sharp = Images.Checkerboard(16);
+            using Bitmap blurred = Images.Blurred(sharp, 32);
             int w = sharp.Width, h = sharp.Height;
             byte[] sharpBytes = ImageConvertor.ImageToByteArray(sharp), blurredBytes = ImageConvertor.ImageToByteArray(blurred);
 
@@ -31,8 +32,8 @@ namespace selvoVel.Tests
             string sharpPath = Path.Combine(dir, "sharp.png"), blurredPath = Path.Combine(dir, "blurred.png");
             try
             {
-                using (Bitmap sharp = Images.Checkerboard())
-                using (Bitmap blurred = Images.Blurred(sharp))
+                using (Bitmap sharp = Images.Checkerboard(4))
+                using (Bitmap blurred = Images.Blurred(sharp, 8))
                 {
                     sharp.Save(sharpPath, ImageFormat.Png);
                     blurred.Save(blurredPath, ImageFormat.Png);

@@ -31,23 +31,23 @@ namespace selvoVel.Tests
             return bitmap;
         }
 
-        public static Bitmap Checkerboard()
+        public static Bitmap Checkerboard(int square)
         {
             Bitmap bitmap = new Bitmap(160, 120);
             using (Graphics g = Graphics.FromImage(bitmap))
             {
                 g.Clear(Color.White);
-                for (int y = 0; y < 120; y += 4)
-                    for (int x = (y / 4 % 2) * 4; x < 160; x += 8)
-                        g.FillRectangle(Brushes.Black, x, y, 4, 4);
+                for (int y = 0; y < 120; y += square)
+                    for (int x = (y / square % 2) * square; x < 160; x += 2 * square)
+                        g.FillRectangle(Brushes.Black, x, y, square, square);
             }
             return bitmap;
         }
 
-        /// <summary>The image scaled down eightfold and back up smoothly.</summary>
-        public static Bitmap Blurred(Bitmap sharp)
+        /// <summary>The image scaled down by the factor and back up smoothly.</summary>
+        public static Bitmap Blurred(Bitmap sharp, int factor)
         {
-            using Bitmap small = new Bitmap(sharp, sharp.Width / 8, sharp.Height / 8);
+            using Bitmap small = new Bitmap(sharp, sharp.Width / factor, sharp.Height / factor);
             Bitmap blurred = new Bitmap(sharp.Width, sharp.Height);
             using (Graphics g = Graphics.FromImage(blurred))
             {
