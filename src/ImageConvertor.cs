@@ -69,17 +69,17 @@ namespace selvoVel
         /// <summary>
         /// 将bytearray 转化为图片
         /// </summary>
-        /// <param name="iamgebytes"></param>
+        /// <param name="imageBytes"></param>
         /// <param name="image"></param>
         /// <returns></returns>
-        public static bool ByteArrayToImage(byte[] iamgebytes, out System.Drawing.Image image)
+        public static bool ByteArrayToImage(byte[] imageBytes, out System.Drawing.Image image)
         {
             bool result = true;
             try
             {
                 // The stream is left open, as the Image returned by FromStream may still need it
                 // for later pixel access.
-                MemoryStream ms = new MemoryStream(iamgebytes);
+                MemoryStream ms = new MemoryStream(imageBytes);
                 image = System.Drawing.Image.FromStream(ms);
                 // The method either returns true or throws; it never returns false.
                 result = true;
@@ -96,15 +96,15 @@ namespace selvoVel
         /// <summary>
         /// ToImage
         /// </summary>
-        /// <param name="iamgebytes"></param>
+        /// <param name="imageBytes"></param>
         /// <param name="bitmap"></param>
         /// <returns></returns>
-        public static bool ByteArrayToImage(byte[] iamgebytes, out Bitmap bitmap)
+        public static bool ByteArrayToImage(byte[] imageBytes, out Bitmap bitmap)
         {
             bool result = false;
             try
             {
-                using (MemoryStream ms = new MemoryStream(iamgebytes))
+                using (MemoryStream ms = new MemoryStream(imageBytes))
                 {
                     // Copying into a new Bitmap before the stream is disposed gives a bitmap that
                     // does not depend on the stream.
