@@ -21,19 +21,19 @@ namespace selvoVel
             // The fit uses least squares through the normal equations. Row i of the augmented
             // matrix holds the sums of x^(i+j), with the sum of x^i*y in the last column.
             int n = dimension + 1;                 //dimension次方多项式有n+1个系数
-            double[,] guass = new double[n, n + 1]; //高斯矩阵 例如:y=a0+a1*x+a2*x*x
+            double[,] gauss = new double[n, n + 1]; //高斯矩阵 例如:y=a0+a1*x+a2*x*x
             for (int i = 0; i < n; i++)
             {
                 int j;
                 for (j = 0; j < n; j++)
                 {
                     // Only the first length elements of arrX are summed.
-                    guass[i, j] = SumArr(arrX, j + i, length);
+                    gauss[i, j] = SumArr(arrX, j + i, length);
                 }
                 // Uses y^1, so the augmented column is Σ x^i·y.
-                guass[i, j] = SumArr(arrX, i, arrY, 1, length);
+                gauss[i, j] = SumArr(arrX, i, arrY, 1, length);
             }
-            return ComputGauss(guass, n);
+            return ComputGauss(gauss, n);
         }   //end ComputeLine
 
         //求x,y的指数相乘
@@ -60,7 +60,7 @@ namespace selvoVel
             return s;
         }
 
-        private double[] ComputGauss(double[,] Guass, int n)
+        private double[] ComputGauss(double[,] gauss, int n)
         {
             int row, i, j;
             double temp, max, sum;
@@ -76,9 +76,9 @@ namespace selvoVel
                 max = 0.0; row = i;
                 for (j = i; j < n; j++)
                 {
-                    if (Math.Abs(Guass[j, i]) > max)
+                    if (Math.Abs(gauss[j, i]) > max)
                     {
-                        max = Math.Abs(Guass[j, i]);
+                        max = Math.Abs(gauss[j, i]);
                         row = j;
                     }
                 }
@@ -87,9 +87,9 @@ namespace selvoVel
                 {
                     for (j = i; j < n + 1; j++)
                     {
-                        temp = Guass[i, j];
-                        Guass[i, j] = Guass[row, j];
-                        Guass[row, j] = temp;
+                        temp = gauss[i, j];
+                        gauss[i, j] = gauss[row, j];
+                        gauss[row, j] = temp;
                     }
                 }
                 //判断矩阵为奇异阵，无解
@@ -102,10 +102,10 @@ namespace selvoVel
                 //消去过程
                 for (j = i + 1; j < n; j++)
                 {
-                    temp = Guass[j, i];
+                    temp = gauss[j, i];
                     for (int k = i; k < n + 1; k++)
                     {
-                        Guass[j, k] = Guass[j, k] - Guass[i, k] * temp / Guass[i, i];
+                        gauss[j, k] = gauss[j, k] - gauss[i, k] * temp / gauss[i, i];
                     }
                 }
             }
@@ -115,11 +115,11 @@ namespace selvoVel
                 sum = 0.0;
                 for (j = i + 1; j < n; j++)
                 {
-                    sum += Guass[i, j] * x[j];
+                    sum += gauss[i, j] * x[j];
                 }
                 // Back substitution runs from the last unknown to the first; x[i] is the
                 // coefficient of x^i.
-                x[i] = (Guass[i, n] - sum) / Guass[i, i];
+                x[i] = (gauss[i, n] - sum) / gauss[i, i];
             }
             return x;
         }//end Compute_Guass()
