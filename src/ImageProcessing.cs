@@ -35,7 +35,7 @@ namespace selvoVel
                 // Arguments are passed as (template, sample) here, while the byte-array overloads
                 // pass (sample, template).
                 Cv2.MatchTemplate(originTemplate, originSample, resultImage, TemplateMatchModes.CCoeffNormed);   //模式：CCoeffNormed，归一化相关系数匹配法，1表示匹配度最高
-                Cv2.MinMaxLoc(InputArray.Create(resultImage), out double minValue, out double maxValue, out OpenCvSharp.Point minLoc, out OpenCvSharp.Point maxLoc);
+                Cv2.MinMaxLoc(resultImage, out double minValue, out double maxValue, out OpenCvSharp.Point minLoc, out OpenCvSharp.Point maxLoc);
    
                 int ResultArrayRows = resultImage.Rows;   //Result阵列包含每一个坐标处的匹配结果
                 int ResultArrayCols = resultImage.Cols;
@@ -122,7 +122,7 @@ namespace selvoVel
                 originSample = BitmapConverter.ToMat(sampleImage);
                 originTemplate = BitmapConverter.ToMat(templateImage);
                 Cv2.MatchTemplate(originSample, originTemplate, resultImage, TemplateMatchModes.CCoeffNormed);   //模式：CCoeffNormed，归一化相关系数匹配法，1表示匹配度最高
-                Cv2.MinMaxLoc(InputArray.Create(resultImage), out double minValue, out double maxValue, out OpenCvSharp.Point minLoc, out OpenCvSharp.Point maxLoc);
+                Cv2.MinMaxLoc(resultImage, out double minValue, out double maxValue, out OpenCvSharp.Point minLoc, out OpenCvSharp.Point maxLoc);
 
                 int ResultArrayRows = resultImage.Rows;   //Result阵列包含每一个坐标处的匹配结果
                 int ResultArrayCols = resultImage.Cols;
@@ -206,7 +206,7 @@ namespace selvoVel
 
                 Cv2.MatchTemplate(originSample, originTemplate, resultImage, TemplateMatchModes.CCoeffNormed);   //模式：CCoeffNormed，归一化相关系数匹配法，1表示匹配度最高
 
-                Cv2.MinMaxLoc(InputArray.Create(resultImage), out double minValue, out double maxValue, out OpenCvSharp.Point minLoc, out OpenCvSharp.Point maxLoc);
+                Cv2.MinMaxLoc(resultImage, out double minValue, out double maxValue, out OpenCvSharp.Point minLoc, out OpenCvSharp.Point maxLoc);
 
                 // maxMatchedScore is rounded to three decimals, but the threshold test below uses
                 // the unrounded maxValue and is inclusive.
@@ -253,7 +253,7 @@ namespace selvoVel
                 originTemplate = BitmapConverter.ToMat(templateImage);
 
                 Cv2.MatchTemplate(originSample, originTemplate, Result, TemplateMatchModes.CCoeffNormed);   //模式：CCoeffNormed，归一化相关系数匹配法，1表示匹配度最高
-                Cv2.MinMaxLoc(InputArray.Create(Result), out double minValue, out double maxValue, out OpenCvSharp.Point minLoc, out OpenCvSharp.Point maxLoc);
+                Cv2.MinMaxLoc(Result, out double minValue, out double maxValue, out OpenCvSharp.Point minLoc, out OpenCvSharp.Point maxLoc);
 
                 int ResultArrayRows = Result.Rows;   //Result阵列包含每一个坐标处的匹配结果
                 int ResultArrayCols = Result.Cols;
@@ -332,7 +332,7 @@ namespace selvoVel
                 originTemplate = BitmapConverter.ToMat(templateImage);
 
                 Cv2.MatchTemplate(originSample, originTemplate, Result, TemplateMatchModes.CCoeffNormed);   //模式：CCoeffNormed，归一化相关系数匹配法，1表示匹配度最高
-                Cv2.MinMaxLoc(InputArray.Create(Result), out double minValue, out double maxValue, out OpenCvSharp.Point minLoc, out OpenCvSharp.Point maxLoc);
+                Cv2.MinMaxLoc(Result, out double minValue, out double maxValue, out OpenCvSharp.Point minLoc, out OpenCvSharp.Point maxLoc);
 
                 int ResultArrayRows = Result.Rows;   //Result阵列包含每一个坐标处的匹配结果
                 int ResultArrayCols = Result.Cols;
